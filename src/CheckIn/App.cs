@@ -1,9 +1,10 @@
 namespace CheckIn
 {
     /// <summary>
-    /// Declares no members, so all of its behaviour comes from System.Windows.Application.
+    /// Declares no members; App.xaml gives the start window and the Window style that the windows
+    /// look up, and the rest comes from System.Windows.Application.
     /// </summary>
-    public class App : System.Windows.Application
+    public partial class App : System.Windows.Application
     {
     }
 }

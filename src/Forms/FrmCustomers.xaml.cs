@@ -1,8 +1,6 @@
 using BarcodeTracker.Bus;
-using BarcodeTracker.Converters;
 using BarcodeTracker.Entities;
 using BarcodeTracker.Helpers;
-using BarcodeTracker.Query;
 using ClosedXML.Excel;
 using Microsoft.Win32;
 using MySql.Data.MySqlClient;

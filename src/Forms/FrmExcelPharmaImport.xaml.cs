@@ -26,6 +26,9 @@ namespace BarcodeTracker.Forms
             // and set here; FindResource throws if it is missing.
             this.Style = (Style)FindResource(typeof(Window));
             CbSheet.SelectionChanged += CbSheet_SelectionChanged;           
+            // ExcelDataReader needs code page 1252, which .NET has only once this provider is
+            // registered.
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
         }    
 
         private void CbSheet_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -4,7 +4,6 @@ using System;
 using System.Printing;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Documents.Fixed.Model;
-using Telerik.Windows.Documents.Fixed.Model.Editing.Flow;
 
 namespace BarcodeTracker.Forms
 {

@@ -376,6 +376,7 @@ namespace BarcodeTracker.LiteDal
                     // HasRows is true as soon as at least one matching row exists. No rows are
                     // read.
                     exist = dr.HasRows;
+                    dr.Close();
                     connection.Close();
                 }
                 catch (SQLiteException ex)
@@ -411,6 +412,7 @@ namespace BarcodeTracker.LiteDal
                         Material temp = SetObj(dr);
                         list.Add(temp);
                     }
+                    dr.Close();
                     connection.Close();
                 }
                 catch (SQLiteException ex)
