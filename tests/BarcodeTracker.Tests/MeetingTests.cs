@@ -53,6 +53,12 @@ namespace BarcodeTracker.Tests
             Assert.Equal("wrong", hostBus.GetSingleOrDefault().DbUserPass);
             Assert.False(DbUtils.CheckMySqlCon());
             Assert.StartsWith("Từ chối truy cập", GlobalParams.ErrorMessage);
+
+            host.DbUserPass = "btpass";
+            host.DbPort = "1";
+            hostBus.Update(host);
+            Assert.False(DbUtils.CheckMySqlCon());
+            Assert.StartsWith("Không kết nối tới được máy chủ", GlobalParams.ErrorMessage);
         }
 
         [Fact]
