@@ -29,10 +29,7 @@ namespace Telerik.Windows.Documents.Fixed.FormatProviders
     {
         public FormatProviderSettings(ReadingMode readingMode)
         {
-            ReadingMode = readingMode;
         }
-
-        public ReadingMode ReadingMode { get; }
     }
 }
 

@@ -97,7 +97,7 @@ namespace BarcodeTracker.Tests
 
             Assert.Equal(0, bus.GetCount());
             Assert.Equal(0, new PrintedCopyLiteBus().GetCount());
-            Assert.True(new BarcodeTracker.Bus.SoftUserBus().IsExists("admin"));
+            Assert.True(new SoftUserBus().IsExists("admin"));
         }
 
         [Fact]
