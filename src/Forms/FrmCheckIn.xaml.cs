@@ -24,6 +24,9 @@ namespace BarcodeTracker.Forms
         {
             InitializeComponent();
             this.Style = (Style)FindResource(typeof(Window));
+            // A meeting or guest chosen in an earlier window does not carry over into this one.
+            GlobalParams.SelectedMeeting = 0;
+            GlobalParams.SelectedPharma = 0;
             LoadCombo();
             CbMeetings.SelectionChanged += CbMeetings_SelectionChanged;
             // The selection handler uses pharmaBus, so no item may be selected before this line.
@@ -76,11 +79,13 @@ namespace BarcodeTracker.Forms
                     else
                     {
                         MessageBox.Show("Mã Barcode nhà thuốc không tồn tại", "Thông báo!");
+                        TxtBarCode.Text = string.Empty;
                     }
                 }
                 else
                 {
                     MessageBox.Show("Bạn cần chọn Hội nghị để thao tác!", "Thông báo");
+                    TxtBarCode.Text = string.Empty;
                     CbMeetings.Focus();
                 }
             }

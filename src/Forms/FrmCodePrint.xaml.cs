@@ -61,6 +61,14 @@ namespace BarcodeTracker.Forms
 
         private void BtnPrint_Click(object sender, RoutedEventArgs e)
         {
+            // The text-input filter does not see pasted text, so the count is checked here; an
+            // empty box still counts as one copy.
+            string number = TxtNumber.Text.Trim();
+            if (number != "" && !(int.TryParse(number, out int copies) && copies > 0))
+            {
+                MessageBox.Show("Bạn cần nhập số bản in hợp lệ");
+                return;
+            }
             Print(Print_Area);
             InsertPrintedCopy();
         }
@@ -152,13 +160,13 @@ namespace BarcodeTracker.Forms
             GlobalParams.LastPrintedCopyId = copyBus.GetMaxId();
             PrintedCopy printed = copyBus.GetSingleId(GlobalParams.LastPrintedCopyId);
             string BadNum = TxtBadNumber.Text.Trim();
-            if (BadNum == "")
+            if (!int.TryParse(BadNum, out int badCopies))
             {
                 MessageBox.Show("Bạn cần nhập số để lưu");
             }
             else
             {
-                printed.BadCopies = Convert.ToInt32(BadNum);
+                printed.BadCopies = badCopies;
                 printed.UpdatedBy = GlobalParams.CurrentUserId;
                 printed.UpdatedDt = DateTime.Now;
                 copyBus.Update(printed);

@@ -57,11 +57,11 @@ namespace BarcodeTracker.Forms
                     using (var stream = File.Open(openFileDialog.FileName, FileMode.Open, FileAccess.Read))
                     {
                         IExcelDataReader reader;
-                        // Equals is ordinal and case-sensitive, so only the lower-case extensions
-                        // pick a reader; any other name throws and goes to the catch below.
-                        if (file.Extension.Equals(".xls"))
+                        // The extension is compared in any letter case; any other name throws and
+                        // goes to the catch below.
+                        if (file.Extension.Equals(".xls", StringComparison.OrdinalIgnoreCase))
                             reader = ExcelReaderFactory.CreateBinaryReader(stream);
-                        else if (file.Extension.Equals(".xlsx"))
+                        else if (file.Extension.Equals(".xlsx", StringComparison.OrdinalIgnoreCase))
                             reader = ExcelReaderFactory.CreateOpenXmlReader(stream);
                         else throw new Exception("Tên file không hợp lệ");
 
@@ -98,11 +98,11 @@ namespace BarcodeTracker.Forms
 
         /// <summary>
         /// Imports the sheet now shown in the grid, in the grid's current row order, into the
-        /// meeting in GlobalParams.SelectedMeeting.
+        /// meeting in GlobalParams.SelectedMeeting. Nothing is imported until a sheet is chosen.
         /// </summary>
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            if (result != null)
+            if (result != null && CbSheet.SelectedIndex >= 0)
             {
                 try
                 {

@@ -129,6 +129,13 @@ namespace BarcodeTracker.Forms
                 try
                 {
                     Material previousmaterial = bus.GetSingleId(GlobalParams.SelectedMaterialId);
+                    // A new code must not be one that another active material already uses.
+                    string code = TxtMaterialCode.Text.Trim();
+                    if (code != previousmaterial.MaterialCode && bus.Exists(code))
+                    {
+                        MessageBox.Show("Mã sản phẩm " + code + " đã tồn tại");
+                        return;
+                    }
 
                     // Creation fields come from the stored record so an edit never changes who
                     // created it or when.
@@ -182,6 +189,8 @@ namespace BarcodeTracker.Forms
                     material.UpdatedBy = GlobalParams.CurrentUserId;
                     material.UpdatedDt = DateTime.Now;
                     bus.Update(material);
+                    // The deleted material may no longer be edited or printed.
+                    GlobalParams.SelectedMaterialId = 0;
                     BindDg();
                     ClearInputs();
                     MessageBox.Show("Đã xóa thành công sản phẩm " + material.MaterialCode);

@@ -99,7 +99,7 @@ namespace BarcodeTracker.Forms
             {
                 MessageBox.Show(this, "Bạn cần chọn ngày hội nghị"
                     , "Thông báo");
-                TxtLocaltion.Focus();
+                DateBox.Focus();
                 rc = true;
             }
             else

@@ -17,18 +17,18 @@ namespace BarcodeTracker.Helpers
         /// </summary>
         public List<HardDrive> GetAll()
         {
-            ManagementObjectSearcher driveQuery = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive");
+            using ManagementObjectSearcher driveQuery = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive");
+            using ManagementObjectCollection drives = driveQuery.Get();
             List<HardDrive> lstDriveInfo = new List<HardDrive>();
 
-            foreach (ManagementObject record in driveQuery.Get())
+            foreach (ManagementObject record in drives)
             {
                 HardDrive hd = new HardDrive();
-                // A null value in any of these four properties throws here, and no list is
-                // returned at all.
-                hd.Model = record["Model"].ToString();
-                hd.InterfaceType = record["InterfaceType"].ToString();
-                hd.Caption = record["Caption"].ToString();
-                hd.SerialNo = record.GetPropertyValue("SerialNumber").ToString();
+                // A drive that reports no value for one of these properties gets null there.
+                hd.Model = record["Model"]?.ToString();
+                hd.InterfaceType = record["InterfaceType"]?.ToString();
+                hd.Caption = record["Caption"]?.ToString();
+                hd.SerialNo = record.GetPropertyValue("SerialNumber")?.ToString();
                 lstDriveInfo.Add(hd);
             }
 

@@ -19,7 +19,7 @@ namespace BarcodeTracker.LiteDal
                 // Both statements run in one ExecuteNonQuery call, in the order written, with no
                 // transaction around them.
                 string sql = "DELETE FROM materials; DELETE FROM printedcopies";
-                System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(sql, con);
+                using System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(sql, con);
                 cmd.CommandType = System.Data.CommandType.Text;
 
                 try
