@@ -68,7 +68,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Insert(Material material)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
 
             int rs = 0; // return value
@@ -133,7 +132,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int InsertReturnId(Material material)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
 
             int rs = 0; // return value
@@ -191,7 +189,6 @@ namespace BarcodeTracker.Dal
 
         public int Update(Material material)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
 
             int rs = 0; // return value
@@ -238,7 +235,6 @@ namespace BarcodeTracker.Dal
 
         public int Delete(int materialId)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
 
             int rs = 0; // return value
@@ -272,7 +268,6 @@ namespace BarcodeTracker.Dal
         /// <returns></returns>
         public int GetCount()
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
             int count = 0;
 
@@ -308,7 +303,6 @@ namespace BarcodeTracker.Dal
         /// <returns></returns>
         public IEnumerable<Material> GetPaged(int startIndex, int rowCount)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
             List<Material> colNew = new List<Material>();
 
@@ -350,7 +344,6 @@ namespace BarcodeTracker.Dal
         /// <returns></returns>
         public IEnumerable<Material> GetAll()
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
             List<Material> colNew = new List<Material>();
 
@@ -389,7 +382,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public Material GetSingleId(int id)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
             Material objNew = new Material();
 
@@ -422,7 +414,6 @@ namespace BarcodeTracker.Dal
 
         public int MarkDeleted(int id)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
 
             int rs = 0; // return value
@@ -453,7 +444,6 @@ namespace BarcodeTracker.Dal
 
         public bool Exists(string code)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
 
             bool ok = false;
@@ -485,7 +475,6 @@ namespace BarcodeTracker.Dal
 
         public IEnumerable<Material> Search(string keyWord)
         {
-            DbUtils dbUtils = new DbUtils();
             string str = DbUtils.MyDbCon;
             List<Material> colNew = new List<Material>();
 

@@ -57,7 +57,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Insert(PrintedCopy printedCopy)
         {           
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;            
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -96,7 +95,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int InsertReturnId(PrintedCopy printedCopy)
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -135,7 +133,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Update(PrintedCopy printedCopy)
         {            
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;            
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -171,7 +168,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Delete(int printedCopyId)
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;            
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -200,7 +196,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int GetCount()
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;            
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -228,7 +223,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public IEnumerable<PrintedCopy> GetPaged(int startIndex, int rowCount)
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             List<PrintedCopy> printedCopyList = new List<PrintedCopy>();
             
@@ -268,7 +262,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public IEnumerable<PrintedCopy> GetAll()
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             List<PrintedCopy> printedCopyList = new List<PrintedCopy>();            
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -302,7 +295,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public PrintedCopy GetSingleId(int id)
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             PrintedCopy printedCopy = new PrintedCopy();            
             using (MySqlConnection connection = new MySqlConnection(connectionString))
@@ -337,7 +329,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int MarkDeleted(int id)
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;
             
@@ -367,7 +358,6 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int GetMaxId()
         {
-            DbUtils dbUtils = new DbUtils();
             string connectionString = DbUtils.MyDbCon;
             int result = 0;
             using (MySqlConnection connection = new MySqlConnection(connectionString))

@@ -60,7 +60,6 @@ namespace BarcodeTracker.Dal
 
         public IEnumerable<PrintedCopyView> GetAll()
         {
-            var db = new DbUtils();
             string connStr = DbUtils.MyDbCon;
             List<PrintedCopyView> list = new List<PrintedCopyView>();
             using (MySqlConnection conn = new MySqlConnection(connStr))

@@ -28,10 +28,9 @@ namespace BarcodeTracker.DbService
         {
             get
             {
-                DbHost aHost = new DbHost();
                 DbHostDao hostDao = new DbHostDao();
 
-                aHost = hostDao.GetSingleOrDefault();
+                DbHost aHost = hostDao.GetSingleOrDefault();
 
                 // Example: Server=db1;Database=bt;Uid=u;Pwd=p;Port=3306;Character Set=utf8; and
                 // with no default row every value is empty, giving "Server=;Database=;...".

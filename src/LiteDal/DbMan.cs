@@ -11,7 +11,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public void CleanLiteData()
         {
-            BarcodeTracker.DbService.DbUtils dbUtils = new BarcodeTracker.DbService.DbUtils();
             string liteCon = BarcodeTracker.DbService.DbUtils.LiteDbCon;
 
             using (System.Data.SQLite.SQLiteConnection con = new System.Data.SQLite.SQLiteConnection(liteCon))

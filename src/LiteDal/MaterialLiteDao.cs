@@ -44,7 +44,6 @@ namespace BarcodeTracker.LiteDal
 
         public int Insert(Material material)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             int result = 0;
             // The using block disposes the connection even when ExecuteNonQuery throws before
@@ -86,7 +85,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int InsertReturnId(Material material)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -128,7 +126,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int Update(Material material)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -166,7 +163,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int Delete(int materialId)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -197,7 +193,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int GetCount()
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -222,7 +217,6 @@ namespace BarcodeTracker.LiteDal
 
         public IEnumerable<Material> GetPaged(int startIndex, int rowCount)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             List<Material> list = new List<Material>();
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -257,7 +251,6 @@ namespace BarcodeTracker.LiteDal
 
         public IEnumerable<Material> GetAll()
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             List<Material> list = new List<Material>();
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -293,7 +286,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public Material GetSingleId(int id)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             Material material = new Material();
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -329,7 +321,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int MarkDeleted(int id)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -359,7 +350,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public Boolean Exists(string code)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             Boolean exist = false;
             using (SQLiteConnection connection = new SQLiteConnection(con))
@@ -389,7 +379,6 @@ namespace BarcodeTracker.LiteDal
 
         public IEnumerable<Material> Search(string keyWord)
         {
-            DbUtils util = new DbUtils();
             string con = DbUtils.LiteDbCon;
             List<Material> list = new List<Material>();
             using (SQLiteConnection connection = new SQLiteConnection(con))

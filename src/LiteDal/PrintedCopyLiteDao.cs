@@ -57,7 +57,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopy">The printed copy.</param>
         /// <returns></returns>
         public int Insert(PrintedCopy printedCopy) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int result = 0;
             // Each call opens and disposes its own connection, so no connection or transaction is
@@ -99,7 +98,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopy">The printed copy.</param>
         /// <returns></returns>
         public int InsertReturnId(PrintedCopy printedCopy) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -137,7 +135,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopy">The printed copy.</param>
         /// <returns></returns>
         public int Update(PrintedCopy printedCopy) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -177,7 +174,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopyId">The printed copy identifier.</param>
         /// <returns></returns>
         public int Delete(int printedCopyId) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -206,7 +202,6 @@ namespace BarcodeTracker.LiteDal {
         /// </summary>
         /// <returns></returns>
         public int GetCount() {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int total = 0;
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -236,7 +231,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="rowCount">The row count.</param>
         /// <returns></returns>
         public IEnumerable<PrintedCopy> GetPaged(int startIndex, int rowCount) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             List<PrintedCopy> printedCopies = new List<PrintedCopy>();
 
@@ -277,7 +271,6 @@ namespace BarcodeTracker.LiteDal {
         /// </summary>
         /// <returns></returns>
         public IEnumerable<PrintedCopy> GetAll() {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             List<PrintedCopy> printedCopies = new List<PrintedCopy>();
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -311,7 +304,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="id">The identifier.</param>
         /// <returns></returns>
         public PrintedCopy GetSingleId(int id) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             PrintedCopy printedCopy = new PrintedCopy();
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -346,7 +338,6 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="id">The identifier.</param>
         /// <returns></returns>
         public int MarkDeleted(int id) {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int result = 0;
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
@@ -376,7 +367,6 @@ namespace BarcodeTracker.LiteDal {
         /// </summary>
         /// <returns></returns>
         public int GetMaxId() {
-            DbUtils dbUtils = new DbUtils();
             String connection = DbUtils.LiteDbCon;
             int maxId = 0;
             using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {

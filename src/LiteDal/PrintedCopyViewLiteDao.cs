@@ -67,7 +67,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public IEnumerable<PrintedCopyView> GetAll()
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var list = new List<PrintedCopyView>();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -110,7 +109,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public IEnumerable<PrintedCopyView> DetailsFilter(DateTime fromDate, DateTime toDate)
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var list = new List<PrintedCopyView>();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -152,7 +150,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable GetByUser()
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -190,7 +187,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable UserFilters(DateTime fromDate, DateTime toDate)
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -228,7 +224,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable GetByMaterials()
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -260,7 +255,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable MaterialsFilter(DateTime fromDate, DateTime toDate)
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -297,7 +291,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable RepByDate()
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -330,7 +323,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable DateFilter(DateTime fromDate, DateTime toDate)
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -368,7 +360,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable RepByWeek()
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -402,7 +393,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable WeekFilter(DateTime fromDate, DateTime toDate)
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -439,7 +429,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable RepByMonth()
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
@@ -472,7 +461,6 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable MonthFilter(DateTime fromDate, DateTime toDate)
         {
-            DbUtils utils = new DbUtils();
             string conn = DbUtils.LiteDbCon;
             var dt = new DataTable();
             using (SQLiteConnection con = new SQLiteConnection(conn))
