@@ -5,18 +5,18 @@ namespace BarcodeTracker.Bus
 {
 public class DbHostBus
 {
-  private DbHostDao hostBus;
+  private DbHostDao hostDao;
   public DbHostBus()
   {
-    hostBus = new DbHostDao();
+    hostDao = new DbHostDao();
   }
   public int Update(DbHost host)
   {
-    return hostBus.Update(host);
+    return hostDao.Update(host);
   }
   public DbHost GetSingleOrDefault()
   {
-    return hostBus.GetSingleOrDefault();
+    return hostDao.GetSingleOrDefault();
   }
 }
 }

@@ -139,7 +139,7 @@ public class SoftUserDao
   public int GetCount()
   {
     string dBconnectionString = DbUtils.LiteDbCon;
-    int GetCount = 0;
+    int count = 0;
     using (SQLiteConnection con = new SQLiteConnection(dBconnectionString))
     {
       string sqlStatement = "SELECT count(*) FROM users;";
@@ -149,14 +149,14 @@ public class SoftUserDao
       try
       {
         con.Open();
-        GetCount = Convert.ToInt32(command.ExecuteScalar());
+        count = Convert.ToInt32(command.ExecuteScalar());
         con.Close();
       }
       catch (SQLiteException ex)
       {
         throw new Exception("SQL Error: {0}", ex);
       }
-      return GetCount;
+      return count;
     }
   }
 
@@ -164,7 +164,7 @@ public class SoftUserDao
   public IEnumerable<SoftUser> GetPaged(int startIndex, int rowCount)
   {
     string dBconnectionString = DbUtils.LiteDbCon;
-    var GetData = new List<SoftUser>();
+    var users = new List<SoftUser>();
     using (SQLiteConnection con = new SQLiteConnection(dBconnectionString))
     {
       string sqlStatement = "SELECT * FROM users limit @startIndex, @rowCount;";
@@ -179,8 +179,8 @@ public class SoftUserDao
         SQLiteDataReader dr = command.ExecuteReader();
         while (dr.Read())
         {
-          var write = SetObj(dr);
-          GetData.Add(write);
+          var user = SetObj(dr);
+          users.Add(user);
         }
         dr.Close();
         con.Close();
@@ -189,7 +189,7 @@ public class SoftUserDao
       {
         throw new Exception("SQL Error: {0}", ex);
       }
-      return GetData;
+      return users;
     }
   }
 
@@ -197,7 +197,7 @@ public class SoftUserDao
   public IEnumerable<SoftUser> GetAll()
   {
     string dBconnectionString = DbUtils.LiteDbCon;
-    var GetData = new List<SoftUser>();
+    var users = new List<SoftUser>();
     using (SQLiteConnection con = new SQLiteConnection(dBconnectionString))
     {
       string sqlStatement = "SELECT * FROM users;";
@@ -210,8 +210,8 @@ public class SoftUserDao
         SQLiteDataReader dr = command.ExecuteReader();
         while (dr.Read())
         {
-          var write = SetObj(dr);
-          GetData.Add(write);
+          var user = SetObj(dr);
+          users.Add(user);
         }
         dr.Close();
         con.Close();
@@ -220,7 +220,7 @@ public class SoftUserDao
       {
         throw new Exception("SQL Error: {0}", ex);
       }
-      return GetData;
+      return users;
     }
   }
 

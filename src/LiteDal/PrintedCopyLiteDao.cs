@@ -57,11 +57,11 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopy">The printed copy.</param>
         /// <returns></returns>
         public int Insert(PrintedCopy printedCopy) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int result = 0;
             // Each call opens and disposes its own connection, so no connection or transaction is
             // shared between calls.
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 // PrintId is left out so SQLite assigns it. The return value is the affected row
                 // count, not the new id; use InsertReturnId for that.
                 String cmdText = @"Insert INTO printedcopies (MaterialId, NoOfCopies, BadCopies, CreatedBy, CreatedDt, UpdatedBy, UpdatedDt) Values(@MaterialId, @NoOfCopies, @BadCopies, @CreatedBy, @CreatedDt, @UpdatedBy, @UpdatedDt);";
@@ -98,9 +98,9 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopy">The printed copy.</param>
         /// <returns></returns>
         public int InsertReturnId(PrintedCopy printedCopy) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 String cmdText = @"Insert INTO printedcopies (MaterialId, NoOfCopies, BadCopies, CreatedBy, CreatedDt, UpdatedBy, UpdatedDt) Values(@MaterialId, @NoOfCopies, @BadCopies, @CreatedBy, @CreatedDt, @UpdatedBy, @UpdatedDt); select last_insert_rowid();";
                 SQLiteCommand sqlCmd = new SQLiteCommand(cmdText, sqLiteConnection);
                 sqlCmd.CommandType = CommandType.Text;
@@ -135,9 +135,9 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopy">The printed copy.</param>
         /// <returns></returns>
         public int Update(PrintedCopy printedCopy) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 // Every column is overwritten, including CreatedBy and CreatedDt, so the caller
                 // must pass the original creation values back in. Otherwise they are replaced by
                 // whatever the object holds. The result is 0 when no row has this PrintId.
@@ -174,9 +174,9 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="printedCopyId">The printed copy identifier.</param>
         /// <returns></returns>
         public int Delete(int printedCopyId) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 // This removes the row for good, unlike MarkDeleted. The result is the number of
                 // rows removed, which is 0 for an unknown id.
                 String cmdText = @"DELETE FROM printedcopies WHERE PrintId = @PrintId ;";
@@ -202,9 +202,9 @@ namespace BarcodeTracker.LiteDal {
         /// </summary>
         /// <returns></returns>
         public int GetCount() {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int total = 0;
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 String cmdText = @"SELECT count(*) FROM printedcopies;";
                 SQLiteCommand sqlCmd = new SQLiteCommand(cmdText, sqLiteConnection);
                 sqlCmd.CommandType = CommandType.Text;
@@ -231,10 +231,10 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="rowCount">The row count.</param>
         /// <returns></returns>
         public IEnumerable<PrintedCopy> GetPaged(int startIndex, int rowCount) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             List<PrintedCopy> printedCopies = new List<PrintedCopy>();
 
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 // SQLite reads "limit a, b" as offset a, then count b. For example, startIndex 20
                 // and rowCount 10 return the 21st to 30th rows. The query has no ORDER BY, so
                 // which rows fall on a page follows whatever order SQLite returns them in.
@@ -247,14 +247,14 @@ namespace BarcodeTracker.LiteDal {
                 sqlCmd.Parameters.AddWithValue("@rowCount", rowCount);
                 try {
                     sqLiteConnection.Open();
-                    SQLiteDataReader sqlCmdr = sqlCmd.ExecuteReader();
-                    while (sqlCmdr.Read()) {
-                        PrintedCopy printedCopy = SetObj(sqlCmdr);
+                    SQLiteDataReader reader = sqlCmd.ExecuteReader();
+                    while (reader.Read()) {
+                        PrintedCopy printedCopy = SetObj(reader);
                         printedCopies.Add(printedCopy);
                     }
                     // The reader is closed before its connection. If the loop throws, the using
                     // block still disposes the connection.
-                    sqlCmdr.Close();
+                    reader.Close();
                     sqLiteConnection.Close();
 
                 }
@@ -271,22 +271,22 @@ namespace BarcodeTracker.LiteDal {
         /// </summary>
         /// <returns></returns>
         public IEnumerable<PrintedCopy> GetAll() {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             List<PrintedCopy> printedCopies = new List<PrintedCopy>();
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 String cmdText = @"SELECT * FROM printedcopies;";
                 SQLiteCommand sqlCmd = new SQLiteCommand(cmdText, sqLiteConnection);
                 sqlCmd.CommandType = CommandType.Text;
                 try {
                     sqLiteConnection.Open();
-                    SQLiteDataReader sqlCmdr = sqlCmd.ExecuteReader();
+                    SQLiteDataReader reader = sqlCmd.ExecuteReader();
                     // Returns every row in the table, including rows marked deleted. An empty
                     // table gives an empty list.
-                    while (sqlCmdr.Read()) {
-                        PrintedCopy printedCopy = SetObj(sqlCmdr);
+                    while (reader.Read()) {
+                        PrintedCopy printedCopy = SetObj(reader);
                         printedCopies.Add(printedCopy);
                     }
-                    sqlCmdr.Close();
+                    reader.Close();
                     sqLiteConnection.Close();
 
                 }
@@ -304,23 +304,23 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="id">The identifier.</param>
         /// <returns></returns>
         public PrintedCopy GetSingleId(int id) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             PrintedCopy printedCopy = new PrintedCopy();
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 String cmdText = "SELECT * FROM printedcopies where PrintId=@PrintId;";
                 SQLiteCommand sqlCmd = new SQLiteCommand(cmdText, sqLiteConnection);
                 sqlCmd.CommandType = CommandType.Text;
                 sqlCmd.Parameters.AddWithValue("@PrintId", id);
                 try {
                     sqLiteConnection.Open();
-                    SQLiteDataReader sqlCmdr = sqlCmd.ExecuteReader();
+                    SQLiteDataReader reader = sqlCmd.ExecuteReader();
                     // If no row matches, the loop never runs and the freshly constructed
                     // PrintedCopy is returned with its default values, never null. Callers must
                     // check PrintId to tell a miss from a hit.
-                    while (sqlCmdr.Read()) {
-                        printedCopy = SetObj(sqlCmdr);
+                    while (reader.Read()) {
+                        printedCopy = SetObj(reader);
                     }
-                    sqlCmdr.Close();
+                    reader.Close();
                     sqLiteConnection.Close();
 
                 }
@@ -338,9 +338,9 @@ namespace BarcodeTracker.LiteDal {
         /// <param name="id">The identifier.</param>
         /// <returns></returns>
         public int MarkDeleted(int id) {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 // This only sets IsDeleted, and nothing in this class reads that column. GetAll,
                 // GetPaged, GetCount and GetSingleId still return marked rows.
                 String cmdText = @"Update printedcopies set IsDeleted=1 where PrintId=@PrintId;";
@@ -367,9 +367,9 @@ namespace BarcodeTracker.LiteDal {
         /// </summary>
         /// <returns></returns>
         public int GetMaxId() {
-            String connection = DbUtils.LiteDbCon;
+            String connectionString = DbUtils.LiteDbCon;
             int maxId = 0;
-            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connection)) {
+            using (SQLiteConnection sqLiteConnection = new SQLiteConnection(connectionString)) {
                 String cmdText = @"SELECT PrintId FROM printedcopies Order By PrintId desc limit 1;";
                 SQLiteCommand sqlCmd = new SQLiteCommand(cmdText, sqLiteConnection);
                 sqlCmd.CommandType = CommandType.Text;

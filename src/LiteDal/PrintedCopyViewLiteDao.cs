@@ -67,9 +67,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public IEnumerable<PrintedCopyView> GetAll()
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var list = new List<PrintedCopyView>();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 // SELECT * already carries the joined columns, so the extra names only repeat
                 // them. SetObj reads each column by name.
@@ -109,9 +109,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public IEnumerable<PrintedCopyView> DetailsFilter(DateTime fromDate, DateTime toDate)
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var list = new List<PrintedCopyView>();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT *, MaterialName, MaterialCode, UserName " +
                     "FROM printedcopies " +
@@ -150,9 +150,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable GetByUser()
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 // MaterialName is not in GROUP BY, so SQLite takes it from one row of each group.
                 // It is only reliable while each MaterialCode has a single name.
@@ -187,9 +187,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable UserFilters(DateTime fromDate, DateTime toDate)
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT UserName, MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -224,9 +224,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable GetByMaterials()
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -255,9 +255,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable MaterialsFilter(DateTime fromDate, DateTime toDate)
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -291,9 +291,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable RepByDate()
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT Date(printedcopies.CreatedDt) as PrintDate, MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -323,9 +323,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable DateFilter(DateTime fromDate, DateTime toDate)
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT Date(printedcopies.CreatedDt) as PrintDate, MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -360,9 +360,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable RepByWeek()
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT strftime('%W', printedcopies.CreatedDt) as PrintWeek, " +
                     "MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
@@ -393,9 +393,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable WeekFilter(DateTime fromDate, DateTime toDate)
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT strftime('%W',printedcopies.CreatedDt) as PrintWeek, MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -429,9 +429,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable RepByMonth()
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT strftime('%m',printedcopies.CreatedDt) as PrintMonth, MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
@@ -461,9 +461,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public DataTable MonthFilter(DateTime fromDate, DateTime toDate)
         {
-            string conn = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             var dt = new DataTable();
-            using (SQLiteConnection con = new SQLiteConnection(conn))
+            using (SQLiteConnection con = new SQLiteConnection(connectionString))
             {
                 const string sql = "SELECT strftime('%m',printedcopies.CreatedDt) as PrintMonth, MaterialCode, MaterialName, Sum(NoOfCopies) as Total, Sum(BadCopies) as BadTotal " +
                     "FROM printedcopies " +
