@@ -13,13 +13,12 @@ namespace BarcodeTracker
         public MainWindow()
         {
             InitializeComponent();
-            // Properties here is the local method below that sets the window icon.
-            Properties();
+            SetIcon();
 
             Home.Content = new Pages.PgHome();
         }
 
-        private void Properties()
+        private void SetIcon()
         {
             Uri iconUri = new Uri("pack://application:,,,/Images/bt-32.ico", UriKind.RelativeOrAbsolute);
             // With OnLoad the image is read fully at creation, so the pack resource stream is not
@@ -78,7 +77,7 @@ namespace BarcodeTracker
         /// This button empties the local material and printed-copy tables, for admins only and only
         /// after OK is chosen.
         /// </summary>
-        private void BtnConnect_Click(object sender, RoutedEventArgs e)
+        private void BtnClearData_Click(object sender, RoutedEventArgs e)
         {
             if (Helpers.GlobalParams.UserRole == "admin")
             {

@@ -40,10 +40,10 @@ namespace BarcodeTracker.Forms
         void Preview()
         {
             Material mater = bus.GetSingleId(GlobalParams.SelectedMaterialId);
-            string Name = mater.MaterialName.ToUpper();
-            Name1.Text = Name;
-            Name2.Text = Name;
-            Name3.Text = Name;
+            string name = mater.MaterialName.ToUpper();
+            Name1.Text = name;
+            Name2.Text = name;
+            Name3.Text = name;
 
             ImgBarcode1.Text = mater.MaterialCode;
             ImgBarcode2.Text = mater.MaterialCode;
@@ -120,7 +120,7 @@ namespace BarcodeTracker.Forms
             if (el == null) return;
 
             PrintDialog dlg = new PrintDialog();
-            Transform l = el.LayoutTransform;
+            Transform savedTransform = el.LayoutTransform;
 
             // The dialog is never shown, so the default print queue and ticket are used.
             PrintCapabilities cap = dlg.PrintQueue.GetPrintCapabilities(dlg.PrintTicket);
@@ -148,7 +148,7 @@ namespace BarcodeTracker.Forms
             dlg.PrintVisual(v, "Print Barcode");
 
             // Restores the on-screen transform saved before scaling.
-            el.LayoutTransform = l;
+            el.LayoutTransform = savedTransform;
         }
 
         // add number of bad stam to database

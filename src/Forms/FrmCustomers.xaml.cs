@@ -160,9 +160,9 @@ namespace BarcodeTracker.Forms
             // With no meeting chosen, the grid keeps whatever it showed before.
             if (GlobalParams.SelectedMeeting > 0)
             {
-                IEnumerable<Pharma> mee = pharmaBus.GetByMeeting(GlobalParams.SelectedMeeting);
+                IEnumerable<Pharma> pharmas = pharmaBus.GetByMeeting(GlobalParams.SelectedMeeting);
 
-                Dg.ItemsSource = mee;
+                Dg.ItemsSource = pharmas;
             }
         }
 

@@ -75,11 +75,11 @@ namespace BarcodeTracker.Forms
         private void BtnAdd_Click(object sender, RoutedEventArgs e)
         {
             if (!IsFilled()) return;
-            string id = TxtMaterialCode.Text.Trim();
+            string code = TxtMaterialCode.Text.Trim();
             // The code is the duplicate key checked before insert.
-            if (bus.Exists(id))
+            if (bus.Exists(code))
             {
-                MessageBox.Show("Mã sản phẩm " + id + " đã tồn tại");
+                MessageBox.Show("Mã sản phẩm " + code + " đã tồn tại");
             }
             else
             {

@@ -40,7 +40,7 @@ namespace BarcodeTracker.Forms
             Meeting meeting = new Meeting()
             {
                 Name = TxtMeeting.Text.Trim(),
-                Location = TxtLocaltion.Text.Trim(),
+                Location = TxtLocation.Text.Trim(),
                 MeetingDate = DateBox.SelectedDate.Value,
                 CreatedDt = DateTime.Now,
                 UpdatedDt = null,
@@ -64,14 +64,14 @@ namespace BarcodeTracker.Forms
 
         private void BindDg()
         {
-            var listDepartments = meetingBus.GetAll();
-            Dg.ItemsSource = listDepartments;
+            var listMeetings = meetingBus.GetAll();
+            Dg.ItemsSource = listMeetings;
         }
 
         private void ClearInput()
         {
             TxtMeeting.Text = string.Empty;
-            TxtLocaltion.Text = string.Empty;
+            TxtLocation.Text = string.Empty;
             DateBox.SelectedDate = null;
         }
 
@@ -89,10 +89,10 @@ namespace BarcodeTracker.Forms
                 TxtMeeting.Focus();
                 rc = true;
             }
-            else if (TxtLocaltion.Text.Trim() == string.Empty)
+            else if (TxtLocation.Text.Trim() == string.Empty)
             {
                 MessageBox.Show(this, "Không để trống ô Ngày", "Thông báo");
-                TxtLocaltion.Focus();
+                TxtLocation.Focus();
                 rc = true;
             }
             else if (DateBox.SelectedDate == null)
@@ -116,12 +116,12 @@ namespace BarcodeTracker.Forms
         /// </summary>
         private void Dg_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var selTab = Dg.SelectedItem as Meeting;
-            if (selTab == null) return;
-            TxtLocaltion.Text = selTab.Location;
-            TxtMeeting.Text = selTab.Name;
-            DateBox.SelectedDate = selTab.MeetingDate;
-            GlobalParams.SelectedMeeting = selTab.MeetingId;
+            var selMeeting = Dg.SelectedItem as Meeting;
+            if (selMeeting == null) return;
+            TxtLocation.Text = selMeeting.Location;
+            TxtMeeting.Text = selMeeting.Name;
+            DateBox.SelectedDate = selMeeting.MeetingDate;
+            GlobalParams.SelectedMeeting = selMeeting.MeetingId;
 
         }
 
@@ -139,7 +139,7 @@ namespace BarcodeTracker.Forms
                 {
                     MeetingId = GlobalParams.SelectedMeeting,
                     Name = TxtMeeting.Text.Trim(),
-                    Location = TxtLocaltion.Text.Trim(),
+                    Location = TxtLocation.Text.Trim(),
                     MeetingDate = DateBox.SelectedDate.Value,
                     CreatedDt = rsMeeting.CreatedDt,
                     UpdatedDt = DateTime.Now,

@@ -31,7 +31,7 @@ namespace BarcodeTracker.Forms
         private void LoadHostData()
         {
             var rs = hostBus.GetSingleOrDefault();
-            TxtChartSet.Text = rs.CharSet;
+            TxtCharSet.Text = rs.CharSet;
             TxtDbName.Text = rs.DbName;
             TxtPass.Text = rs.DbUserPass;
             TxtPort.Text = rs.DbPort;
@@ -48,7 +48,7 @@ namespace BarcodeTracker.Forms
             // Values are saved as typed, without trimming. The port stays text.
             DbHost host = new DbHost()
             {
-                CharSet = TxtChartSet.Text,
+                CharSet = TxtCharSet.Text,
                 DbName=TxtDbName.Text,
                 DbUserPass=TxtPass.Text,
                 DbPort=TxtPort.Text,

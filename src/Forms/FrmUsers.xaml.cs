@@ -55,8 +55,8 @@ namespace BarcodeTracker.Forms
 
         private void BindDg()
         {
-            var listDepartments = userBus.GetAll();
-            DgUsers.ItemsSource = listDepartments;
+            var listUsers = userBus.GetAll();
+            DgUsers.ItemsSource = listUsers;
         }
 
         private void ClearInput()
@@ -98,11 +98,11 @@ namespace BarcodeTracker.Forms
         /// </summary>
         private void DgUsers_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var selTab = DgUsers.SelectedItem as SoftUser;
-            if (selTab == null) return;
-            TxtUser.Text = selTab.UserName;
-            TxtRole.Text = selTab.Role;
-            GlobalParams.SelectedUserId = selTab.UserId;
+            var selUser = DgUsers.SelectedItem as SoftUser;
+            if (selUser == null) return;
+            TxtUser.Text = selUser.UserName;
+            TxtRole.Text = selUser.Role;
+            GlobalParams.SelectedUserId = selUser.UserId;
 
         }
 
