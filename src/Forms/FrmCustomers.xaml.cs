@@ -78,7 +78,7 @@ namespace BarcodeTracker.Forms
             pharm.PharmaBarCode = TxtPharmaBarCode.Text.Trim();
             pharm.PharmaCode = TxtPharmaCode.Text.Trim();
             pharm.PharmaName = TxtPharmaName.Text.Trim();
-            pharm.Province = TxtProvince.Text.ToString();
+            pharm.Province = TxtProvince.Text;
             pharm.PharmaId = 0;
             if (GlobalParams.SelectedMeeting > 0)
             {
@@ -140,7 +140,7 @@ namespace BarcodeTracker.Forms
                 TxtPharmaName.Focus();
                 flag = true;
             }
-            else if (TxtProvince.Text.ToString() == string.Empty)
+            else if (TxtProvince.Text == string.Empty)
             {
                 MessageBox.Show(this, "Không để trống ô tỉnh", "Thông báo");
                 TxtProvince.Focus();
@@ -182,7 +182,7 @@ namespace BarcodeTracker.Forms
                 pharm.PharmaBarCode = TxtPharmaBarCode.Text;
                 pharm.PharmaCode = TxtPharmaCode.Text;
                 pharm.PharmaName = TxtPharmaName.Text;
-                pharm.Province = TxtProvince.Text.ToString();
+                pharm.Province = TxtProvince.Text;
                 pharm.IsCheckedin = ChbIsCheckedIn.IsChecked.Value;
                 pharm.PharmaId = GlobalParams.SelectedPharma;
                 // The meeting comes from the current list choice, not from the row that was

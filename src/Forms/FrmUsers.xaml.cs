@@ -41,7 +41,7 @@ namespace BarcodeTracker.Forms
                 SoftUser user = new SoftUser()
                 {
                     UserName = TxtUser.Text.Trim(),
-                    UserPass = PasswordStorage.CreateHash(PwPassword.Password.ToString()),
+                    UserPass = PasswordStorage.CreateHash(PwPassword.Password),
                     Role = TxtRole.Text.Trim()
                 };
 
@@ -79,7 +79,7 @@ namespace BarcodeTracker.Forms
                 TxtUser.Focus();
                 rc = true;
             }
-            else if (PwPassword.Password.ToString() == string.Empty)
+            else if (PwPassword.Password == string.Empty)
             {
                 MessageBox.Show(this, "Không để trống ô Mật khẩu", "Thông báo");
                 PwPassword.Focus();
@@ -118,7 +118,7 @@ namespace BarcodeTracker.Forms
                 SoftUser user = new SoftUser()
                 {
                     UserName = TxtUser.Text.Trim(),
-                    UserPass = PasswordStorage.CreateHash(PwPassword.Password.ToString()),
+                    UserPass = PasswordStorage.CreateHash(PwPassword.Password),
                     UserId = GlobalParams.SelectedUserId,
                     Role = TxtRole.Text.Trim()
                 };
