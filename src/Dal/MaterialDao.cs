@@ -68,13 +68,13 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Insert(Material material)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
 
             int rs = 0; // return value
 
             // The using block disposes the connection even when the query throws and the Close
             // inside try is skipped.
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string sql = "Insert INTO materials (MaterialId, " +
                                                 "MaterialCode, " +
@@ -132,11 +132,11 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int InsertReturnId(Material material)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
 
             int rs = 0; // return value
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string sql = "Insert INTO materials (MaterialId, " +
                                                 "MaterialCode, " +
@@ -189,11 +189,11 @@ namespace BarcodeTracker.Dal
 
         public int Update(Material material)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
 
             int rs = 0; // return value
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // Every column except MaterialId is overwritten, including CreatedBy, CreatedDt
                 // and IsDeleted. Pass a fully loaded Material, for example one from GetSingleId,
@@ -235,11 +235,11 @@ namespace BarcodeTracker.Dal
 
         public int Delete(int materialId)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
 
             int rs = 0; // return value
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // Removes the row for good, unlike MarkDeleted. Returns the number of rows
                 // removed, which is 0 when the id is unknown.
@@ -268,10 +268,10 @@ namespace BarcodeTracker.Dal
         /// <returns></returns>
         public int GetCount()
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int count = 0;
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // Uses the same IsDeleted=0 filter as GetPaged, so the count matches the rows that
                 // paging can reach. For example, 45 visible rows at 20 per page gives 3 pages.
@@ -303,10 +303,10 @@ namespace BarcodeTracker.Dal
         /// <returns></returns>
         public IEnumerable<Material> GetPaged(int startIndex, int rowCount)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             List<Material> colNew = new List<Material>();
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // LIMIT takes a zero-based row offset, not a page number. For page 3 with 20 rows
                 // per page, pass startIndex 40 and rowCount 20.
@@ -344,10 +344,10 @@ namespace BarcodeTracker.Dal
         /// <returns></returns>
         public IEnumerable<Material> GetAll()
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             List<Material> colNew = new List<Material>();
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // Highest MaterialId first.
                 string sql = "SELECT * FROM materials where IsDeleted=0 order by MaterialId desc;";
@@ -382,10 +382,10 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public Material GetSingleId(int id)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             Material objNew = new Material();
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string sql = "SELECT * FROM materials where MaterialId=@MaterialId;";
                 MySqlCommand cmd = new MySqlCommand(sql, conn);
@@ -414,11 +414,11 @@ namespace BarcodeTracker.Dal
 
         public int MarkDeleted(int id)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
 
             int rs = 0; // return value
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // Hides the entry instead of removing it. GetCount, GetPaged, GetAll, Exists and
                 // Search all skip rows with IsDeleted=1. GetSingleId does not.
@@ -444,10 +444,10 @@ namespace BarcodeTracker.Dal
 
         public bool Exists(string code)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
 
             bool ok = false;
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // Only visible rows count as duplicates, so a code held by a hidden entry can be
                 // used again by a new entry.
@@ -475,10 +475,10 @@ namespace BarcodeTracker.Dal
 
         public IEnumerable<Material> Search(string keyWord)
         {
-            string str = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             List<Material> colNew = new List<Material>();
 
-            using (MySqlConnection conn = new MySqlConnection(str))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string sql = "SELECT * FROM materials where (MaterialCode like @keyword OR MaterialName like @keyword) and IsDeleted=0;";
                 MySqlCommand cmd = new MySqlCommand(sql, conn);

@@ -47,10 +47,10 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Insert(Meeting meeting)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int res = 0;
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 string cmdText = "Insert INTO meetings (Name, Location, MeetingDate, CreatedDt, UpdatedDt) Values(@Name, @Location, @MeetingDate, @CreatedDt, @UpdatedDt);";
                 var myCmd = new MySqlCommand(cmdText, myCon) { CommandType = System.Data.CommandType.Text };
@@ -79,10 +79,10 @@ namespace BarcodeTracker.Dal
 
         public int InsertReturnId(Meeting meeting)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int res = 0;
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 // Both statements run in one command on one connection, which matters because
                 // LAST_INSERT_ID() is tracked per connection. The INSERT yields no result set, so
@@ -110,10 +110,10 @@ namespace BarcodeTracker.Dal
 
         public int Update(Meeting meeting)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int res = 0;
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 // Every column is overwritten, CreatedDt included, so the caller must pass the
                 // meeting's stored CreatedDt or it is replaced.
@@ -142,10 +142,10 @@ namespace BarcodeTracker.Dal
 
         public int Delete(int meetingId)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int res = 0;
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 string cmdText = "DELETE FROM meetings WHERE MeetingId = @MeetingId;";
                 var myCmd = new MySqlCommand(cmdText, myCon) { CommandType = System.Data.CommandType.Text };
@@ -167,10 +167,10 @@ namespace BarcodeTracker.Dal
 
         public int GetCount()
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int count = 0;
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 string cmdText = "SELECT count(*) FROM meetings;";
                 var myCmd = new MySqlCommand(cmdText, myCon) { CommandType = System.Data.CommandType.Text };
@@ -192,11 +192,11 @@ namespace BarcodeTracker.Dal
 
         public IEnumerable<Meeting> GetPaged(int startIndex, int rowCount)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             // The whole page is read into this list before the connection closes, so callers can
             // enumerate it after the method returns.
             var items = new List<Meeting>();
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 // LIMIT takes a zero-based offset, then a row count. With startIndex 20 and
                 // rowCount 10, rows 21 to 30 come back, counted from the highest MeetingId down. A
@@ -227,11 +227,11 @@ namespace BarcodeTracker.Dal
 
         public IEnumerable<Meeting> GetAll()
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             // Every row is loaded into memory in one pass, newest MeetingId first.
             var items = new List<Meeting>();
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 string cmdText = "SELECT * FROM meetings order by MeetingId desc;";
                 var myCmd = new MySqlCommand(cmdText, myCon) { CommandType = System.Data.CommandType.Text };
@@ -257,12 +257,12 @@ namespace BarcodeTracker.Dal
 
         public Meeting GetSingleId(int id)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             // If no row matches, this empty Meeting is returned rather than null, so callers must
             // tell "not found" from a real row by its fields.
             var item = new Meeting();
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 string cmdText = "SELECT * FROM meetings where MeetingId=@MeetingId;";
                 var myCmd = new MySqlCommand(cmdText, myCon) { CommandType = System.Data.CommandType.Text };
@@ -289,10 +289,10 @@ namespace BarcodeTracker.Dal
 
         public bool IsExists(string meetingName)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             bool flag = false;
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 string cmdText = "SELECT * FROM meetings where Name=@Name;";
                 var myCmd = new MySqlCommand(cmdText, myCon) { CommandType = System.Data.CommandType.Text };
@@ -316,11 +316,11 @@ namespace BarcodeTracker.Dal
 
         public Meeting GetByName(string meetingName)
         {
-            string con = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             // If no row has this name, an empty Meeting is returned rather than null.
             var item = new Meeting();
 
-            using (var myCon = new MySqlConnection(con))
+            using (var myCon = new MySqlConnection(connectionString))
             {
                 // Without ORDER BY, duplicate names make which row LIMIT 1 picks unspecified.
                 string cmdText = "SELECT * FROM meetings where Name=@Name limit 1;";

@@ -59,9 +59,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Insert(Pharma pharma)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int result = 0;
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string myInsertQuery = "Insert INTO pharmacies (MeetingId, OrdinalNo, MedRepCode, PharmaBarCode, PharmaCode, PharmaName, Province, MedRepName, IsCheckedin, Note) Values(@MeetingId, @OrdinalNo, @MedRepCode, @PharmaBarCode, @PharmaCode, @PharmaName, @Province, @MedRepName, @IsCheckedin, @Note);";
                 MySqlCommand myCommand = new MySqlCommand(myInsertQuery, conn);
@@ -96,9 +96,9 @@ namespace BarcodeTracker.Dal
 
         public int InsertReturnId(Pharma pharma)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int result = 0;
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // The INSERT returns no result set, so ExecuteScalar reads the single value from
                 // SELECT LAST_INSERT_ID(). LAST_INSERT_ID is per connection, so it has to run in
@@ -137,9 +137,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Update(Pharma pharma)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int result = 0;
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string myUpdateQuery = "Update pharmacies set MeetingId=@MeetingId, OrdinalNo=?OrdinalNo, MedRepCode=@MedRepCode, PharmaBarCode=@PharmaBarCode, PharmaCode=@PharmaCode, PharmaName=@PharmaName, Province=@Province, MedRepName=@MedRepName, IsCheckedin=@IsCheckedin, Note=@Note where PharmaId=@PharmaId;";
                 MySqlCommand myCommand = new MySqlCommand(myUpdateQuery, conn);
@@ -179,9 +179,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int Delete(int pharmaId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int result = 0;
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string myDeleteQuery = "DELETE FROM pharmacies WHERE PharmaId = @PharmaId;";
 
@@ -206,10 +206,10 @@ namespace BarcodeTracker.Dal
 
         public Pharma GetSingleId(int id)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             // When no row matches, a new Pharma with default field values is returned, never null.
             Pharma pharma = new Pharma();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string mySelectQuery = "SELECT * FROM pharmacies where PharmaId=@PharmaId;";
 
@@ -247,9 +247,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public IEnumerable<Pharma> GetByMeeting(int meetingId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             List<Pharma> pharmas = new List<Pharma>();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string mySelectQuery = "SELECT * FROM pharmacies where MeetingId=@MeetingId;";
 
@@ -288,9 +288,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public DataTable GetTableByMeeting(int meetingId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             DataTable resTable = new DataTable();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // The aliases become the DataTable column names, which reports show as headings.
                 // The three table queries use identical aliases and column order so their sheets
@@ -326,9 +326,9 @@ namespace BarcodeTracker.Dal
         }
         public DataTable GetCheckedInTableByMeeting(int meetingId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             DataTable resTable = new DataTable();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // The literal 1 leaves out rows whose IsCheckedin is NULL. Such rows appear in
                 // neither this list nor the absent list, but they do appear in GetTableByMeeting.
@@ -364,9 +364,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public DataTable GetUnCheckedInTableByMeeting(int meetingId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             DataTable resTable = new DataTable();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string mySelectQuery = "SELECT OrdinalNo as 'STT', MedRepCode as 'Mã TDV', PharmaBarCode as 'Barcode NT', PharmaCode as 'Mã NT', PharmaName as 'Tên NT', Province as 'Tỉnh', MedRepName as 'Tên TDV', IsCheckedin as 'Trạng thái', Note as 'Ghi chú' FROM pharmacies where MeetingId=@MeetingId and IsCheckedin=0;";
 
@@ -402,9 +402,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public IEnumerable<Pharma> GetByCheckin(int meetingId, bool isCheckedin)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             List<Pharma> pharmas = new List<Pharma>();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string mySelectQuery = "SELECT * FROM pharmacies where MeetingId=@MeetingId and IsCheckedin=@IsCheckedin;";
 
@@ -440,11 +440,11 @@ namespace BarcodeTracker.Dal
 
         public Pharma GetByBarcode(int meetingId, string barCode)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             // When no row matches, a new Pharma with default field values is returned, never null.
             // Callers have to check PharmaId to tell a miss from a hit.
             Pharma pharma = new Pharma();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // With limit 1 and no ORDER BY, if a barcode repeats within a meeting, which of
                 // those rows comes back is not fixed.
@@ -485,9 +485,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int UpdateChecking(bool isCheckedIn, int pharmaId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int result = 0;
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string myUpdateQuery = "Update pharmacies set IsCheckedin=@IsCheckedin where PharmaId=@PharmaId;";
                 MySqlCommand myCommand = new MySqlCommand(myUpdateQuery, conn);
@@ -516,9 +516,9 @@ namespace BarcodeTracker.Dal
         /// </summary>
         public int UpdateNote(string note, int pharmaId)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             int result = 0;
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 string myUpdateQuery = "Update pharmacies set Note=@Note where PharmaId=@PharmaId;";
                 MySqlCommand myCommand = new MySqlCommand(myUpdateQuery, conn);
@@ -544,9 +544,9 @@ namespace BarcodeTracker.Dal
 
         public IEnumerable<Pharma> SearchCheckedIn(int meetingId, string keyWord)
         {
-            string myConnection = DbUtils.MyDbCon;
+            string connectionString = DbUtils.MyDbCon;
             List<Pharma> pharmas = new List<Pharma>();
-            using (MySqlConnection conn = new MySqlConnection(myConnection))
+            using (MySqlConnection conn = new MySqlConnection(connectionString))
             {
                 // OrdinalNo must equal the keyword exactly, while barcode and name match it
                 // anywhere. A keyword holding % or _ acts as a LIKE wildcard. Only rows with

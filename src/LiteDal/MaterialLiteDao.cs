@@ -44,11 +44,11 @@ namespace BarcodeTracker.LiteDal
 
         public int Insert(Material material)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             int result = 0;
             // The using block disposes the connection even when ExecuteNonQuery throws before
             // Close is reached.
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"Insert INTO materials (MaterialCode, MaterialName, Unit, IsDeleted, CreatedBy, CreatedDt, UpdatedBy, UpdatedDt) 
@@ -85,9 +85,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int InsertReturnId(Material material)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"Insert INTO materials (MaterialCode, MaterialName, Unit, IsDeleted, CreatedBy, CreatedDt, UpdatedBy, UpdatedDt) 
@@ -126,9 +126,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int Update(Material material)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"Update materials set MaterialCode=@MaterialCode, MaterialName=@MaterialName, Unit=@Unit, IsDeleted=@IsDeleted, 
@@ -163,9 +163,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int Delete(int materialId)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"DELETE FROM materials WHERE MaterialId = @MaterialId ;";
@@ -193,9 +193,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int GetCount()
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"SELECT count(*) FROM materials where IsDeleted=0;";
@@ -217,9 +217,9 @@ namespace BarcodeTracker.LiteDal
 
         public IEnumerable<Material> GetPaged(int startIndex, int rowCount)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             List<Material> list = new List<Material>();
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 // SQLite reads "limit a, b" as offset a, count b. For example, startIndex 20 and
@@ -251,9 +251,9 @@ namespace BarcodeTracker.LiteDal
 
         public IEnumerable<Material> GetAll()
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             List<Material> list = new List<Material>();
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 // Newest first, assuming ids grow with each insert.
@@ -286,9 +286,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public Material GetSingleId(int id)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             Material material = new Material();
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"SELECT * FROM materials where MaterialId=@MaterialId;";
@@ -321,9 +321,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public int MarkDeleted(int id)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             int result = 0;
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"Update materials set IsDeleted=1 where MaterialId=@MaterialId;";
@@ -350,9 +350,9 @@ namespace BarcodeTracker.LiteDal
         /// </summary>
         public Boolean Exists(string code)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             Boolean exist = false;
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 string query = @"SELECT * FROM materials where MaterialCode=@Code and IsDeleted=0;";
@@ -379,9 +379,9 @@ namespace BarcodeTracker.LiteDal
 
         public IEnumerable<Material> Search(string keyWord)
         {
-            string con = DbUtils.LiteDbCon;
+            string connectionString = DbUtils.LiteDbCon;
             List<Material> list = new List<Material>();
-            using (SQLiteConnection connection = new SQLiteConnection(con))
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
 
                 // SQLite LIKE ignores ASCII letter case by default, so "ab" also finds "AB".
